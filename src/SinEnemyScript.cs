@@ -12,10 +12,14 @@ public class SinEnemyScript : BasicEnemy
     }    
 
     /// <summary>
-    /// Runs in Update alongside the base FixedUpdate, and ignores the pause flag.
+    /// Runs in Update alongside the base FixedUpdate, and does nothing while paused.
     /// </summary>
     protected void Update()
     {
+        if(isPaused)
+        {
+            return;
+        }
         GlobalEnums.WaveTypes currentWave = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerScript>().GetCurrentWaveType();
         if(currentWave == waveType)
         {

@@ -10,10 +10,14 @@ public class TriangleEnemyScript : BasicEnemy
     }    
 
     /// <summary>
-    /// Moves each frame in addition to the base physics step, and does not check pause.
+    /// Moves each frame in addition to the base physics step, except while paused.
     /// </summary>
     protected void Update()
     {
+        if(isPaused)
+        {
+            return;
+        }
         GlobalEnums.WaveTypes currentWave = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerScript>().GetCurrentWaveType();
         if(currentWave == waveType)
         {
