@@ -83,8 +83,7 @@ public class PlayerScript : MonoBehaviour
     /// </summary>
     IEnumerator ChangeSong(int songNum)
     {
-        // Each switch starts a new coroutine; earlier ones still running will later swap the clip
-        // again.
+        // Each switch stops the coroutine still running, so only the last wave's track follows.
         GetComponent<AudioSource>().Stop();
         float lengthLeft = waveChangeSound.length;
         GetComponent<AudioSource>().clip = waveChangeSound;
@@ -110,20 +109,23 @@ public class PlayerScript : MonoBehaviour
         {
             // The three checks are independent, so with several keys held the last match sets the
             // wave.
-            if(Input.GetKey(KeyCode.Alpha1) || Input.GetKey(KeyCode.Keypad1) || Input.GetKey(controller1SinKey))
+            if((Input.GetKey(KeyCode.Alpha1) || Input.GetKey(KeyCode.Keypad1) || Input.GetKey(controller1SinKey)) && currentWaveType != GlobalEnums.WaveTypes.Sin)
             {
+                StopAllCoroutines();
                 StartCoroutine(ChangeSong(0));
                 inputDelayLeft = maxInputDelay;
                 currentWaveType = GlobalEnums.WaveTypes.Sin;
             }
-            if(Input.GetKey(KeyCode.Alpha2) || Input.GetKey(KeyCode.Keypad2) || Input.GetKey(controller1SquKey))
+            if((Input.GetKey(KeyCode.Alpha2) || Input.GetKey(KeyCode.Keypad2) || Input.GetKey(controller1SquKey)) && currentWaveType != GlobalEnums.WaveTypes.Square)
             {
+                StopAllCoroutines();
                 StartCoroutine(ChangeSong(1));
                 inputDelayLeft = maxInputDelay;
                 currentWaveType = GlobalEnums.WaveTypes.Square;
             }
-            if(Input.GetKey(KeyCode.Alpha3) || Input.GetKey(KeyCode.Keypad3) || Input.GetKey(controller1TriKey))
+            if((Input.GetKey(KeyCode.Alpha3) || Input.GetKey(KeyCode.Keypad3) || Input.GetKey(controller1TriKey)) && currentWaveType != GlobalEnums.WaveTypes.Triangle)
             {
+                StopAllCoroutines();
                 StartCoroutine(ChangeSong(2));
                 inputDelayLeft = maxInputDelay;
                 currentWaveType = GlobalEnums.WaveTypes.Triangle;
@@ -217,6 +219,7 @@ public class PlayerScript : MonoBehaviour
             Physics2D.IgnoreCollision(col.gameObject.GetComponent<Collider2D>(), GetComponent<Collider2D>());
             currentActivityState = GlobalEnums.ActivityState.Dead;
 
+            StopAllCoroutines();
             GetComponent<AudioSource>().Stop();
             GetComponent<AudioSource>().loop = false;
             GetComponent<AudioSource>().clip = deathSound;
@@ -225,5 +228,5 @@ public class PlayerScript : MonoBehaviour
     }
 
     public void StopAllMusic()
-    {GetComponent<AudioSource>().Stop();}
+    {StopAllCoroutines(); GetComponent<AudioSource>().Stop();}
 }

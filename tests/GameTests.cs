@@ -134,14 +134,19 @@ public class GameTests
     public void WaveKeysKeypadAndPadButtonsSwitchWavesThenTheWaveMusicLoops()
     {
         Load("Level1");
-        Do("step 30", "hold Alpha2", "step 1", "release Alpha2");
+        Do("step 30", "hold Alpha2", "step 1");
         Assert.Equal(GlobalEnums.WaveTypes.Square, Player.GetCurrentWaveType());
         AudioSource audio = Get<AudioSource>("Player");
         Assert.Equal("WaveChange", audio.clip.name);
         Assert.True(audio.isPlaying && !audio.loop);
         Do("step 30");
-        Assert.Equal("SquareMusic", audio.clip.name);
+        for(int step = 0; step < 10; step++)
+        {
+            Assert.Equal("SquareMusic", audio.clip.name);
+            Do("step 1");
+        }
         Assert.True(audio.isPlaying && audio.loop);
+        Do("release Alpha2");
         foreach((string key, GlobalEnums.WaveTypes wave) in new[]
         {
             ("Alpha3", GlobalEnums.WaveTypes.Triangle), ("Alpha1", GlobalEnums.WaveTypes.Sin),
@@ -162,6 +167,8 @@ public class GameTests
         Assert.Equal(GlobalEnums.WaveTypes.Square, Player.GetCurrentWaveType());
         Do("step 5", "release Alpha3");
         Assert.Equal(GlobalEnums.WaveTypes.Triangle, Player.GetCurrentWaveType());
+        Do("step 20");
+        Assert.Equal("WaveChange", Get<AudioSource>("Player").clip.name);
         Do("axis HorizontalC 0.56", "axis VerticalC -0.56", "step 10");
         AssertPlayerAt(0, 0);
     }
@@ -248,13 +255,13 @@ public class GameTests
     public void AClosedWallKillsThePlayerThenReplayReloadsTheLevel()
     {
         Load("Level1");
-        Do("hold RightArrow", "step 60");
+        Do("hold RightArrow", "step 45", "hold Alpha3", "step 15", "release Alpha3");
         Assert.True(Player.isDead());
+        float x = At("Player").x;
+        Do("step 25", "release RightArrow");
+        Assert.Equal(x, At("Player").x);
         Assert.Equal("Death", Get<AudioSource>("Player").clip.name);
         Assert.True(Get<AudioSource>("Player").isPlaying);
-        float x = At("Player").x;
-        Do("step 5", "release RightArrow");
-        Assert.Equal(x, At("Player").x);
         Do("click Replay", "step 1");
         Assert.Equal("Level1", Scene);
         Assert.False(Player.isDead());
@@ -313,11 +320,12 @@ public class GameTests
         Assert.False(Get<AudioSource>("Teleporter").isPlaying);
         Teleport(At("Battery2"));
         Assert.Equal("TeleporterOpen", Get<SpriteRenderer>("Teleporter").sprite.name);
+        Do("hold Alpha2", "step 1", "release Alpha2");
         Teleport(At("Teleporter"));
         Assert.Equal("WinSong", Get<AudioSource>("Teleporter").clip.name);
-        Assert.False(Get<AudioSource>("Player").isPlaying);
         Do("hold UpArrow", "step 140");
         AssertPlayerAt(12, 0);
+        Assert.False(Get<AudioSource>("Player").isPlaying);
         Assert.Equal("Level1", Scene);
         Do("step 20");
         Assert.Equal("CreditsScene", Scene);

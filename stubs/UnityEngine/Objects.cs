@@ -83,7 +83,12 @@ namespace UnityEngine
 
         public void StartCoroutine(IEnumerator routine)
         {
-            Engine.Resume(routine);
+            Engine.Resume(this, routine);
+        }
+
+        public void StopAllCoroutines()
+        {
+            Engine.StopCoroutines(this);
         }
     }
 
