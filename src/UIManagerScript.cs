@@ -35,7 +35,7 @@ public class UIManagerScript : MonoBehaviour
     
         // Float division: with 0 batteries in the scene this gives NaN or infinity rather than
         // throwing.
-        float batteryFill = (float)GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerScript>().BatteryCount() / (float)MaxBatteries();
+        float batteryFill = (float)GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerScript>().BatteryCount() / MaxBatteries();
         fillingBattery.fillAmount = batteryFill;
 
         // Pauses again every frame while dead; the replay button stays shown until the scene
