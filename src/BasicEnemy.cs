@@ -15,7 +15,7 @@ public class BasicEnemy : MonoBehaviour
     /// <summary>
     /// A node counts as reached when both axis offsets are under half a unit.
     /// </summary>
-    protected Vector2 minChangeNodeDistance = new Vector3(.5f, .5f);
+    protected Vector2 minChangeNodeDistance = new Vector2(.5f, .5f);
 
     protected bool isAsleep;
 
